@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns this object to face the camera every frame.
+/// </summary>
+public class Billboard : MonoBehaviour
+{
+    // Update is called once per frame
+    private void Update()
+    {
+        // Camera.current can be null outside camera rendering callbacks.
+        transform.LookAt(Camera.current.transform);
+    }
+}

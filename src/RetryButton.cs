@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Reloads the active scene by its build index, so the scene must be in the build settings.
+/// </summary>
+public class RetryButton : MonoBehaviour
+{
+    public void DoRetry()
+    {
+        Debug.Log("Retry");
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+    }
+}

@@ -1,0 +1,135 @@
+using UnityEngine;
+
+// Shooting behaviour class
+public class ShootingStand : BaseState
+{
+    // Reference to the state machine 
+    private Enemy1NewSM _sm;
+    private const float baseCastDist = 0.2f;
+    private float timer;
+    
+    public ShootingStand(Enemy1NewSM stateMachine) : base("ShootingStand", stateMachine)
+    {
+        // Set reference to state machine
+        _sm = stateMachine;
+    }
+
+    public override void Enter()
+    {
+        // Call the enter method from end/base class
+        base.Enter();
+        _sm.IsShootingState = true;
+        _sm.IsRunningState = false;
+        _sm.IsRunningBackwardsState = false;
+
+        // Rotate the game object depending on the player position
+        OrientatePlayer();
+    }
+
+    public override void UpdateLogic()
+    {
+        base.UpdateLogic();
+
+        // Transition to patrolling when the player is too far
+        if (!CanSeePlayer() || Vector2.Distance(_sm.transform.position, _sm.Player.position) > _sm.sightDistance)
+        {
+
+            stateMachine.ChangeState(((Enemy1NewSM)stateMachine).patrollingState);
+        }
+
+        // Move back while shooting when the player is too close and there is room behind
+        if (Vector2.Distance(_sm.transform.position, _sm.Player.position) < _sm.runDistance && IsBackFacingVoid()== false && IsBackFacingWall() == false)
+        {
+
+            stateMachine.ChangeState(((Enemy1NewSM)stateMachine).shootingMoveState);
+        }
+    }
+
+    public override void UpdatePhysics()
+    {
+        base.UpdatePhysics();
+        _sm.rb2d.velocity = new Vector2(0f, _sm.rb2d.velocity.y);
+
+        OrientatePlayer();
+
+        // Shoot on every given time interval
+        timer += Time.deltaTime;
+        // Timer is not reset on Enter, so time already counted carries over from the last visit to
+        // this state.
+        if (timer > _sm.timeBetweenShots)
+        {
+            Shoot();
+            timer = 0;
+        }
+    }
+
+    private void OrientatePlayer()
+    {
+        // Rotate the game object depending on the player position
+        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.rotation.y >= 0) ||
+            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.rotation.y < 0))
+        {
+            _sm.transform.Rotate(0f, 180f, 0f);
+        }
+    }
+
+    private void Shoot()
+    {
+        // Instatiate a bullet at the game object with the trajectory towards the player
+        GameObject newBullet = Object.Instantiate(_sm.bulletPrefab, _sm.firePoint.position, Quaternion.identity);
+        Vector2 direction = (_sm.Player.position - _sm.firePoint.position).normalized;
+        newBullet.GetComponent<Rigidbody2D>().velocity = direction * _sm.bulletSpeed;
+
+        // Plays audio once without delay
+        float volumeModifier = 0.025f;
+        _sm.AudioManagerChannel1.Play(GeneralAudioManager.AudioEffects.gunshot, 0f, false, volumeModifier, 1f);
+    }
+
+    private bool CanSeePlayer()
+    {
+        bool val = false;
+
+        // Raycasting from the fire point with target the player
+        RaycastHit2D hit = Physics2D.Linecast(_sm.firePoint.position, _sm.Player.position, 1 << LayerMask.NameToLayer("Action") | 1 << LayerMask.NameToLayer("Ground"));
+
+        if (hit.collider != null && hit.collider.gameObject.CompareTag("Player"))
+        {
+            val = true;
+        }
+
+        return val;
+    }
+
+    private bool IsBackFacingVoid()
+    {
+        bool val = false;
+        float castDist = 1f;
+        Vector3 targetPos = _sm.castPos2.position;
+        targetPos.y -= castDist;
+
+        // Raycast to verify if the platform exists (in ground) to change direction
+        if (!Physics2D.Linecast(_sm.castPos2.position, targetPos, 1 << LayerMask.NameToLayer("Ground")))
+        {
+            val = true;
+        }
+
+        return val;
+    }
+
+    private bool IsBackFacingWall()
+    {
+        bool val = false;
+        float castDist = baseCastDist;
+
+        Vector3 targetPos = _sm.castPos2.position;
+        targetPos.x -= castDist;
+
+        // Raycast to verify if there is a wall (in ground) behind
+        if (Physics2D.Linecast(_sm.castPos2.position, targetPos, 1 << LayerMask.NameToLayer("Ground")))
+        {
+            val = true;
+        }
+
+        return val;
+    }
+}
