@@ -20,7 +20,7 @@ internal class PlayerChaoticState : PlayerBaseState
         // A scream is played on channel 2 on entry and nothing is done per frame.
         float source_volume = 0.3f;
         _ctx.AudioSelector.
-            AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.scream, source_volume: source_volume);
+            AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.scream, volume: source_volume);
     }
 
     public override void ExitState()

@@ -44,7 +44,7 @@ internal class PlayerFallingState : PlayerBaseState
         // The landing sound plays on any exit, including a switch into recoil or jump.
         float source_volume = 0.1f;
         _ctx.AudioSelector.
-            AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.land, source_volume: source_volume);
+            AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.land, volume: source_volume);
     }
 
     public override void InitializeSubState()

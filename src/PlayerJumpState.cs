@@ -23,7 +23,7 @@ internal class PlayerJumpState : PlayerBaseState
         _ctx.IsJumpingState = true;
         float source_volume = 0.15f;
         _ctx.AudioSelector.
-            AudioManagerChannel1.PlayOneAtATime(GeneralAudioManager.AudioEffects.jump, source_volume: source_volume);
+            AudioManagerChannel1.PlayOneAtATime(GeneralAudioManager.AudioEffects.jump, volume: source_volume);
     }
 
     public override void ExitState()

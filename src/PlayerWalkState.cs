@@ -20,7 +20,7 @@ public class PlayerWalkState : PlayerBaseState
 
         float source_volume = 0.1f;
         _ctx.AudioSelector.
-            AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.walk, source_volume: source_volume, looping: true);
+            AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.walk, volume: source_volume, isLoop: true);
     }
 
     public override void ExitState()
