@@ -242,7 +242,7 @@ public class WaterPumpController : MonoBehaviour
             //Queue the last shoot vectors so that for distance stay consistent with projected pressure
             //otherwise you hit something 2.1m away when pressure force the player
             //to stay at 1.8m
-            pumpInput.Enqueue(transform.forward);
+            pumpInput.Enqueue(GetComponent<RotatePump>().pumpDir);
             
             // During the first 0.2s directions are queued without being removed, so later frames
             // lag by that many entries.
