@@ -73,6 +73,7 @@ public static class Scenes
         var f = Frame.Create();
         Ground("WallLeft", -13, -1, -12, 6);
         Ground("Floor", -12, -1, 22, 0);
+        Ground("Ledge", -9, 0, -5, 2);
         f.Platform("TrapPlatform", 22, -1, 26, 0, true);
         Ground("Floor2", 26, -1, 150, 0);
         Ground("WallRight", 150, -1, 151, 6);
