@@ -251,7 +251,7 @@ public class Frame
     {
         var platform = Ground(name, x0, y0, x1, y1, Building);
         platform.tag = "Platform";
-        platform.Box(x1 - x0, y1 - y0 + 0.2f, true);
+        platform.Box(x1 - x0, y1 - y0, true);
         platform.Add<CollapsingPathwayController>().Set("_isTrap", trap).Set("_timeLimit", trap ? 1f : 0f).Set("visualffect", Effect("Debris"));
         return platform;
     }

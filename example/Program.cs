@@ -155,6 +155,7 @@ public class Host
             s.Append("player " + P(player.transform.position) + "  state " + Short(state?.GetType().Name) + (sub != null ? "/" + Short(sub) : "")
                 + "  health " + F(GameManager.instance.PlayerHealthSystem.currentHealth)
                 + "  pressure " + F(player.PumpController.Pressure)
+                + "  pump " + F(player.PumpController.transform.eulerAngles.z) + "deg " + (player.PumpController.transform.localScale.x < 0 ? "left" : "right")
                 + "  input " + (player.GetComponent<PlayerInput>().inputIsActive ? "on" : "off")
                 + "  animator " + Bools(player.GetComponentInChildren<Animator>()));
             var oldPump = player.GetComponent<PumpController>();

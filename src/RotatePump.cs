@@ -12,7 +12,7 @@ public class RotatePump : MonoBehaviour
     public GameObject playerSprite;
     private Vector3 defaultSize;
 
-    private bool isRight;
+    private bool isRight = true;
 
     public Vector3 pumpDir;
     // Start is called before the first frame update

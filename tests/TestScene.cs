@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -11,10 +12,22 @@ public static class TestScene
 {
     public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "firefighter-tests");
 
+    /// <summary>The exceptions and errors logged since the scene was opened.</summary>
+    public static readonly List<string> Errors = new List<string>();
+
+    static TestScene()
+    {
+        Application.logMessageReceived += (message, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) Errors.Add(message);
+        };
+    }
+
     /// <summary>Opens the named scene; with build, the frame of design.md plus what build adds stands in for it.</summary>
     public static Host Open(string scene, Action<Frame> build = null, bool keepSave = false)
     {
         Application.printLogs = false;
+        Errors.Clear();
         Scenes.Setup();
         EngineHost.Reset();
         Application.persistentDataPath = SaveFolder;
