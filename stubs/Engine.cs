@@ -378,7 +378,7 @@ namespace UnityEngine
             Unloading = true;
             foreach (var go in SceneObjects().Where(g => g.transform.parent == null)) { ActiveChanged(go, false); DestroyTree(go); }
             Unloading = false;
-            _objects.RemoveAll(g => !g.IsPrefab || g._destroyed);
+            _objects.Clear();
             _destroyQueue.Clear();
             _coroutines.Clear();
             _invokes.Clear();
