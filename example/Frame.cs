@@ -21,7 +21,7 @@ public class Frame
     public GameObject BulletPrefab, BombPrefab;
 
     /// <summary>Hostages needed per level (LevelThresholds); slot n - 1 gates build index n.</summary>
-    public static readonly int[] Thresholds = { 0, 2, 1 };
+    public static readonly int[] Thresholds = { 0, 2, 0 };
 
     // Placeholder sounds: blank clips with a length, named as the fields they fill.
     private static readonly Dictionary<string, float> ClipLengths = new Dictionary<string, float>
