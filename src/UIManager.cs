@@ -344,8 +344,13 @@ public class UIManager : MonoBehaviour
             //If a menu is open.
             if(inMenu)
             {
-                // Each end-of-level menu is closed only if open, because ChangeState toggles and
-                // would otherwise open it.
+                // Each menu is closed only if open, because ChangeState toggles and would
+                // otherwise open it; closing the pause menu also resumes audio, input and time.
+                if (UIEscape.CurrentState())
+                {
+                    UIEscape.ChangeState();
+                }
+
                 if (UIThreshold.CurrentState())
                 {
                     UIThreshold.ChangeState();

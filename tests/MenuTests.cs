@@ -64,13 +64,14 @@ public class MenuTests
     [InlineData("FAILURE")]
     [InlineData("SUCCESS")]
     [InlineData("SUCCESS THRESHOLD")]
-    public void CloseAllClosesTheEndOfLevelMenusAndLetsPauseOpenAgain(string opened)
+    [InlineData("PAUSE")]
+    public void CloseAllClosesTheOpenMenusAndLetsPauseOpenAgain(string opened)
     {
         TestScene.Open("Level1");
         foreach (var message in opened.Split(' ')) UIManager.instance.OnNotify(message);
         UIManager.instance.OnNotify("CLOSEALL");
         var ui = UIManager.instance;
-        Assert.False(ui.UIFailure.CurrentState() || ui.UISuccess.CurrentState() || ui.UIThreshold.CurrentState() || ui.inMenu);
+        Assert.False(ui.UIFailure.CurrentState() || ui.UISuccess.CurrentState() || ui.UIThreshold.CurrentState() || ui.UIEscape.CurrentState() || ui.inMenu);
         Assert.Equal(("NONE", 1f, false), (Menu, Time.timeScale, AudioListener.pause));
         ui.OnNotify("PAUSE");
         Assert.Equal("PAUSE", Menu);
