@@ -100,12 +100,18 @@ public class Host
         string typeName = parts[1].Substring(0, dot), methodName = parts[1].Substring(dot + 1);
         var objects = EngineHost.SceneObjects().OrderBy(g => g.activeInHierarchy ? 0 : 1);
         var component = objects.SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c.GetType().Name == typeName);
-        if (component == null) { _out.WriteLine("no " + typeName + " in the scene"); return; }
-        var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+        // A static class of the game (SaveSystem) is called as it is.
+        var type = component != null ? component.GetType() : typeof(GameManager).Assembly.GetType(typeName);
+        if (type == null) { _out.WriteLine("no " + typeName + " in the scene"); return; }
+        var method = type.GetMethods(BindingFlags.Public | (component != null ? BindingFlags.Instance : BindingFlags.Static))
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 2 ? 1 : 0));
         if (method == null) { _out.WriteLine("no " + parts[1] + " taking " + (parts.Length - 2) + " argument(s)"); return; }
         var args = parts.Length > 2 ? new[] { Convert.ChangeType(parts[2], method.GetParameters()[0].ParameterType, Inv) } : null;
-        try { method.Invoke(component, args); }
+        try
+        {
+            object result = method.Invoke(component, args);
+            if (method.ReturnType != typeof(void)) _out.WriteLine(parts[1] + " returned " + (result ?? "null"));
+        }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
     }
 
@@ -144,6 +150,8 @@ public class Host
         {
             s.AppendLine("bars: health " + Bar(ui.HealthBar) + "  pressure " + Bar(ui.PressureBar) + "  building " + Bar(ui.BuildingBar)
                 + "  counters: hostages " + ui.GetSavedHostages() + "  enemies " + ui.GetKilledEnemies());
+            string save = Path.Combine(Application.persistentDataPath, "save.pdtf");
+            s.AppendLine("save " + (File.Exists(save) ? File.ReadAllText(save) : "none"));
             var subtitle = ui.Get("_subtitle") as TMPro.TextMeshProUGUI;
             if (subtitle != null && subtitle.text != "") s.AppendLine("threshold text: " + subtitle.text);
         }
@@ -205,6 +213,12 @@ public class Host
         if (go.GetComponent<WaterPumpController_old>() is WaterPumpController_old old) return "  magazine " + F(old.getMagazine());
         if (go.GetComponent<HealthSystem>() is HealthSystem hs && !go.CompareTag("Player")) return "  health " + F(hs.currentHealth);
         if (go.GetComponent<RoboRyanTron.Unite2017.Sets.ThingMonitor>() is RoboRyanTron.Unite2017.Sets.ThingMonitor m) return "  \"" + m.Text.text + "\"";
+        if (go.GetComponent<BarSlider>() is BarSlider bar)
+            return "  bar " + F(bar.getValue()) + "/" + F(((Slider)bar.Get("slider")).maxValue) + "  fill " + ((Image)bar.Get("fill")).color
+                + (((Image)bar.Get("border")).color == Color.red ? " (blink red)" : "");
+        if (go.GetComponent<ObjectPool>() is ObjectPool pool)
+            return "  pool " + pool.pooledObjects.Count(o => o != null && !o.activeInHierarchy) + " free, " + pool.pooledObjects.Count(o => o == null) + " destroyed";
+        if (go.GetComponent<RoboRyanTron.Unite2017.Sets.Thing>()) return "  thing";
         if (go.GetComponent<EscapeButtonController>()) return "  escape panel open";
         if (go.GetComponent<LineRenderer>() is LineRenderer line && go.GetComponent<ShootTest>()) return "  line to " + P(line.GetPosition(1));
         return null;

@@ -57,6 +57,9 @@ public static class Scenes
     {
         var f = Frame.Create();
         Ground("Floor", -10, -1, 10, 0);
+        var pressure = GameObject.Find("PressureBar").GetComponent<Slider>();
+        pressure.maxValue = 100;
+        pressure.value = 100;
         Obj("TestLevelManager").Add<TestLevelManager>();
         var panel = Obj("EscapePanel");
         panel.Add<EscapeButtonController>();
@@ -124,18 +127,23 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The older prototype parts: the state-machine player with PumpController (pooled water units, overflow
-    /// to the chaotic state) and ShootTest, the legacy PlayerController with its pump, hose and terrorist,
-    /// the runtime sets, and EndGame's 3D trigger.
+    /// The older prototype parts. Left of the divider at x=18, under a ceiling that holds the chaotic flight: the
+    /// state-machine player with PumpController (its new pump off), ShootTest, a HealthSystem target, a hostage,
+    /// a crate and an EnemyController behind it. Right of it: the legacy PlayerController, its terrorist, its hose
+    /// and EndGame's 3D trigger. The runtime sets to the left.
     /// </summary>
     private static void Prototype()
     {
         var f = Frame.Create();
-        Ground("WallLeft", -21, -1, -20, 6);
+        Ground("WallLeft", -21, -1, -20, 41);
         Ground("Floor", -20, -1, 60, 0);
+        Ground("Ceiling", -20, 40, 19, 41);
+        Ground("Crate", 10, 0, 11, 2);
+        Ground("Divider", 18, 0, 19, 40);
         Ground("WallRight", 60, -1, 61, 6);
 
         var player = f.Player;
+        player.GetComponentInChildren<WaterPumpController>().enabled = false;
         player.Add<ChaoticFireLogic>();
         var firing = Obj("FiringPosition", 1, 1.2f, player.transform).transform;
         var pump = player.Add<PumpController>().Set("_firingPosition", firing).Set("_player", player.GetComponent<PlayerStateMachine>())
@@ -148,7 +156,7 @@ public static class Scenes
         waterUnit.Body(RigidbodyType2D.Kinematic);
         waterUnit.Add<CircleCollider2D>().isTrigger = true;
         waterUnit.Add<WaterUnitController>().Set("_obstacleLayer", (LayerMask)Mask(Layers.Ground))
-            .Set("_npcLayer", (LayerMask)Mask(Layers.NPC)).Set("_enemyLayer", (LayerMask)Mask(Layers.Enemy));
+            .Set("_npcLayer", (LayerMask)Mask(Layers.NPC)).Set("_enemyLayer", (LayerMask)Mask(Layers.Enemy)).Set("_accelerationMultiplier", 10f);
         var pool = Obj("ObjectPool").Add<ObjectPool>();
         pool.objectToPool = waterUnit;
         pool.amountToPool = 10;
@@ -162,15 +170,15 @@ public static class Scenes
         shootTest.ObstacleLayer = Mask(Layers.Ground);
         shootTest.playerInput = player.GetComponent<PlayerInputManager>();
 
-        var target = Obj("EnemyController", 6, 1);
+        var healthTarget = Obj("HealthTarget", 4, 1, f.Enemies, Layers.Enemy);
+        healthTarget.Box(1, 2, true);
+        healthTarget.Add<HealthSystem>().maxHealth = 5;
+        f.Hostage(7);
+        var target = Obj("EnemyController", 16, 1);
         target.Box(1, 2, true);
         target.Add<EnemyController>();
-        var healthTarget = Obj("HealthTarget", 9, 1, f.Enemies, Layers.Enemy);
-        healthTarget.Box(1, 2, true);
-        healthTarget.Add<HealthSystem>().maxHealth = 20;
-        f.Hostage(12);
 
-        var old = Obj("OldPlayer", 20, 1);
+        var old = Obj("OldPlayer", 22, 1);
         old.Box(1, 2);
         old.Body().freezeRotation = true;
         old.Add<BoxCollider>().size = new Vector3(1, 2, 1);
@@ -179,12 +187,12 @@ public static class Scenes
         projectile.Add<CircleCollider2D>().Set("isTrigger", true).Set("radius", 0.2f);
         var oldPump = old.Add<WaterPumpController_old>().Set("_projectile", projectile);
         old.Add<PlayerController>().Set("_speed", 5f).Set("_jumpForce", 6f).Set("_waterPump", oldPump);
-        var oldHose = Obj("HoseOld", 24, 1, null, 0, "Hose");
-        oldHose.Box(1, 2, true);
-        oldHose.Add<WaterHoseController_OLD>();
-        var terrorist = Obj("Terrorist", 28, 1);
+        var terrorist = Obj("Terrorist", 26, 1);
         terrorist.Box(1, 2, true);
         terrorist.Add<TerroristController>();
+        var oldHose = Obj("HoseOld", 30, 1, null, 0, "Hose");
+        oldHose.Box(1, 2, true);
+        oldHose.Add<WaterHoseController_OLD>();
 
         var set = ScriptableObject.CreateInstance<ThingRuntimeSet>();
         for (int i = 0; i < 3; i++) Obj("Thing" + i, -15 + 2 * i, 1).Add<Thing>().RuntimeSet = set;
