@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class KamikazeJumping : BaseState
 {
-    // Same reach as the ledge probe in Chasing, which finds the ground below castPos while standing.
-    private const float groundCastDist = 1f;
+    // castPos sits 0.1 above the feet, so this reach finds the ground only on touching it.
+    private const float groundCastDist = 0.2f;
 
     private KamikazeEnemySM _sm;
     private bool _hasRisen;
@@ -53,10 +53,12 @@ public class KamikazeJumping : BaseState
 
     private bool IsGrounded()
     {
-        Vector3 targetPos = _sm.castPos.position;
+        // Under the body's centre at castPos' height: castPos itself is ahead and may be in a wall.
+        Vector3 startPos = new Vector3(_sm.transform.position.x, _sm.castPos.position.y);
+        Vector3 targetPos = startPos;
         targetPos.y -= groundCastDist;
 
-        return Physics2D.Linecast(_sm.castPos.position, targetPos, 1 << LayerMask.NameToLayer("Ground"));
+        return Physics2D.Linecast(startPos, targetPos, 1 << LayerMask.NameToLayer("Ground"));
     }
 
     private void Explode()
