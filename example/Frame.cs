@@ -337,4 +337,33 @@ public class Frame
         sm.timeLimitBeforeJump = timeLimitBeforeJump;
         return sm;
     }
+
+    /// <summary>BossSM with its nine fire points fanned over it, from the right (0) to the left (8).</summary>
+    public BossSM Boss(float x)
+    {
+        var boss = Enemy<BossSM>("BossSM", x, 1.5f, 2, 3, 100);
+        boss.bulletPrefab = BulletPrefab;
+        boss.player = Player.transform;
+        boss.healthSystem = boss.GetComponent<HealthSystem>();
+        for (int i = 0; i < 9; i++)
+            boss.firePoints.Add(Obj("FirePoint" + i, x + 1.5f * Mathf.Cos(i * Mathf.PI / 8), 1.5f + 2f * Mathf.Sin(i * Mathf.PI / 8), boss.transform).transform);
+        return boss;
+    }
+
+    /// <summary>Boss1SM with its shield and animator; its defeat shows the exit, hidden by an EndOfLevelController.</summary>
+    public Boss1SM Boss1(float x, GameObject exit)
+    {
+        var endOfLevel = Obj("EndOfLevelController").Add<EndOfLevelController>().Set("_endOfLevel", exit);
+        var boss1 = Enemy<Boss1SM>("Boss1SM", x, 1.5f, 2, 3, 100);
+        boss1.bulletPrefab = BulletPrefab;
+        boss1.healthSystem = boss1.GetComponent<HealthSystem>();
+        boss1.shield = Obj("Shield", x, 1.5f, boss1.transform).Add<SpriteRenderer>();
+        // Under its centre, so the run away finds a ledge whichever way the boss faces.
+        boss1.castPos.position = new Vector3(x, 0.1f, 0);
+        boss1.gameObject.Add<BossDefeated>().Set("_endOfLevelController", endOfLevel);
+        var sprite = Obj("Sprite", x, 1.5f, boss1.transform);
+        sprite.Add<Animator>();
+        sprite.Add<Boss1AnimationStateController>();
+        return boss1;
+    }
 }

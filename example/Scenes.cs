@@ -93,33 +93,20 @@ public static class Scenes
         f.Despawn(-20, 160, -15);
     }
 
-    /// <summary>The boss level: BossSM behind a wall to the left, Boss1SM to the right guarding the hidden exit.</summary>
+    /// <summary>The boss level: BossSM behind a wall to the left, Boss1SM to the right guarding the hidden exit past a pit.</summary>
     private static void Level2()
     {
         var f = Frame.Create();
         Ground("WallLeft", -41, -1, -40, 10);
-        Ground("Floor", -40, -1, 70, 0);
+        Ground("Floor", -40, -1, 60, 0);
+        Ground("ExitFloor", 63, -1, 70, 0);
         Ground("WallRight", 70, -1, 71, 10);
         Ground("Wall", -11, 0, -10, 4);
+        // A step left of the wall, above BossSM's level shots (y 1.5) and below its fan at 6 units.
+        Ground("Step", -16, 0, -11, 1.7f);
 
-        var boss = f.Enemy<BossSM>("BossSM", -25, 1.5f, 2, 3, 100);
-        boss.bulletPrefab = f.BulletPrefab;
-        boss.player = f.Player.transform;
-        boss.healthSystem = boss.GetComponent<HealthSystem>();
-        for (int i = 0; i < 9; i++)
-            boss.firePoints.Add(Obj("FirePoint" + i, -25 + 1.5f * Mathf.Cos(i * Mathf.PI / 8), 1.5f + 2f * Mathf.Sin(i * Mathf.PI / 8), boss.transform).transform);
-
-        var exit = f.Exit(65);
-        var endOfLevel = Obj("EndOfLevelController");
-        endOfLevel.Add<EndOfLevelController>().Set("_endOfLevel", exit);
-        var boss1 = f.Enemy<Boss1SM>("Boss1SM", 40, 1.5f, 2, 3, 100);
-        boss1.bulletPrefab = f.BulletPrefab;
-        boss1.healthSystem = boss1.GetComponent<HealthSystem>();
-        boss1.shield = Obj("Shield", 40, 1.5f, boss1.transform).Add<SpriteRenderer>();
-        boss1.gameObject.Add<BossDefeated>().Set("_endOfLevelController", endOfLevel.GetComponent<EndOfLevelController>());
-        var sprite = Obj("Sprite", 40, 1.5f, boss1.transform);
-        sprite.Add<Animator>();
-        sprite.Add<Boss1AnimationStateController>();
+        f.Boss(-25);
+        f.Boss1(40, f.Exit(65));
         f.Despawn(-50, 80, -15);
     }
 
