@@ -102,7 +102,7 @@ public static class Scenes
         Ground("ExitFloor", 63, -1, 70, 0);
         Ground("WallRight", 70, -1, 71, 10);
         Ground("Wall", -11, 0, -10, 4);
-        // A step left of the wall, above BossSM's level shots (y 1.5) and below its fan at 6 units.
+        // On this step the player stands above BossSM's level shots (y 1.5) and, 6 units away, under its 22.5-degree ones.
         Ground("Step", -16, 0, -11, 1.7f);
 
         f.Boss(-25);
