@@ -358,8 +358,6 @@ public class Frame
         boss1.bulletPrefab = BulletPrefab;
         boss1.healthSystem = boss1.GetComponent<HealthSystem>();
         boss1.shield = Obj("Shield", x, 1.5f, boss1.transform).Add<SpriteRenderer>();
-        // Under its centre, so the run away finds a ledge whichever way the boss faces.
-        boss1.castPos.position = new Vector3(x, 0.1f, 0);
         boss1.gameObject.Add<BossDefeated>().Set("_endOfLevelController", endOfLevel);
         var sprite = Obj("Sprite", x, 1.5f, boss1.transform);
         sprite.Add<Animator>();

@@ -20,7 +20,7 @@ public class Boss1Following : BaseState
         _sm.IsRunningState = true;
 
 
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }
@@ -98,12 +98,12 @@ public class Boss1Following : BaseState
 
     private void OrientatePlayer()
     {
-        if (_sm.transform.position.x > _sm.Player.position.x && _sm.transform.rotation.y >= 0)
+        if (_sm.transform.position.x > _sm.Player.position.x && _sm.transform.right.x >= 0)
         {
             ChangeFacingDirection(LEFT);
         }
 
-        if (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.rotation.y < 0)
+        if (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.right.x < 0)
         {
             ChangeFacingDirection(RIGHT);
         }

@@ -26,7 +26,7 @@ public class Boss1Jumping : BaseState
         _sm.IsIdleState = true;
         _sm.IsRunningState = false;
 
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }
@@ -82,12 +82,12 @@ public class Boss1Jumping : BaseState
 
     private void OrientatePlayer()
     {
-        if (_sm.transform.position.x > _sm.Player.position.x && _sm.transform.rotation.y >= 0)
+        if (_sm.transform.position.x > _sm.Player.position.x && _sm.transform.right.x >= 0)
         {
             ChangeFacingDirection(LEFT);
         }
 
-        if (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.rotation.y < 0)
+        if (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.right.x < 0)
         {
             ChangeFacingDirection(RIGHT);
         }

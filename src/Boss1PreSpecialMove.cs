@@ -21,7 +21,7 @@ public class Boss1PreSpecialMove : BaseState
         _sm.IsIdleState = false;
         _sm.IsRunningState = true;
 
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }

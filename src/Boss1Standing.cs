@@ -25,7 +25,7 @@ public class Boss1Standing : BaseState
         _sm.IsRunningState = false;
 
         // Look in the direction the game object is facing in the Y axis
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }
@@ -102,10 +102,10 @@ public class Boss1Standing : BaseState
 
     private void OrientatePlayer()
     {
-        // rotation.y is the quaternion component; a 180 degree turn about Y makes it non-negative
-        // or negative, which is read here as facing right or left.
-        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.rotation.y >= 0) ||
-            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.rotation.y < 0))
+        // The body's right axis points left after a 180 degree turn about Y, which is read here
+        // as facing left.
+        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.right.x >= 0) ||
+            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.right.x < 0))
         {
             // Turn only when the player is behind, so the boss does not flip every frame.
             _sm.transform.Rotate(0f, 180f, 0);

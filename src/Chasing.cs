@@ -23,7 +23,7 @@ public class Chasing : BaseState
     {
         base.Enter();
 
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }

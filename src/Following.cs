@@ -17,7 +17,7 @@ public class Following : BaseState
     {
         base.Enter();
 
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }
@@ -95,12 +95,12 @@ public class Following : BaseState
 
     private void OrientatePlayer()
     {
-        if (_sm.transform.position.x > _sm.player.position.x && _sm.transform.rotation.y >= 0)
+        if (_sm.transform.position.x > _sm.player.position.x && _sm.transform.right.x >= 0)
         {
             ChangeFacingDirection(LEFT);
         }
 
-        if (_sm.transform.position.x < _sm.player.position.x && _sm.transform.rotation.y < 0)
+        if (_sm.transform.position.x < _sm.player.position.x && _sm.transform.right.x < 0)
         {
             ChangeFacingDirection(RIGHT);
         }

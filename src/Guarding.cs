@@ -20,9 +20,8 @@ public class Guarding : BaseState
         _sm.IsStandingState = false;
         _sm.IsRunningState = true;
 
-        // Facing is read from the rotation's y quaternion component: after a 180-degree turn it
-        // goes negative, so a negative value means left.
-        if (_sm.transform.rotation.y >= 0)
+        // Facing is read from the body's right axis, which a 180-degree turn points to the left.
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }

@@ -29,7 +29,7 @@ public class PatrollingNew : BaseState
         _sm.IsRunningBackwardsState = false;
 
         // Look in the direction the game object is facing in the Y axis
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }

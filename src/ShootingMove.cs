@@ -30,7 +30,7 @@ public class ShootingMove : BaseState
 
         // facingDirection tracks the body's facing; movement goes the opposite way so the enemy
         // backs off.
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }
@@ -82,8 +82,8 @@ public class ShootingMove : BaseState
     private void OrientatePlayer()
     {
         // Rotate the game object depending on the player position
-        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.rotation.y >= 0) ||
-            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.rotation.y < 0))
+        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.right.x >= 0) ||
+            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.right.x < 0))
         {
             _sm.transform.Rotate(0f, 180f, 0f);
             // facingDirection is flipped with the rotation so the backing-off direction stays away

@@ -66,8 +66,8 @@ public class ShootingStand : BaseState
     private void OrientatePlayer()
     {
         // Rotate the game object depending on the player position
-        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.rotation.y >= 0) ||
-            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.rotation.y < 0))
+        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.right.x >= 0) ||
+            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.right.x < 0))
         {
             _sm.transform.Rotate(0f, 180f, 0f);
         }

@@ -53,7 +53,7 @@ public class SpecialMove : BaseState
 
     private void OrientateBoss()
     {
-        if (_sm.transform.rotation.y < 0)
+        if (_sm.transform.right.x < 0)
         {
             _sm.transform.Rotate(0, 180, 0);
         }

@@ -20,7 +20,7 @@ public class Standing : BaseState
     {
         base.Enter();
 
-        if (_sm.transform.rotation.y >= 0)
+        if (_sm.transform.right.x >= 0)
         {
             facingDirection = RIGHT;
         }
@@ -89,8 +89,8 @@ public class Standing : BaseState
 
     private void OrientatePlayer()
     {
-        if ((_sm.transform.position.x > _sm.player.position.x && _sm.transform.rotation.y >= 0) || 
-            (_sm.transform.position.x < _sm.player.position.x && _sm.transform.rotation.y < 0))
+        if ((_sm.transform.position.x > _sm.player.position.x && _sm.transform.right.x >= 0) || 
+            (_sm.transform.position.x < _sm.player.position.x && _sm.transform.right.x < 0))
         {
             _sm.transform.Rotate(0, 180, 0);
         }

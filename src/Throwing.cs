@@ -59,8 +59,8 @@ public class Throwing : BaseState
     {
         // The enemy turns only when the player is on the side it is not facing, so it does not
         // flip every step.
-        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.rotation.y >= 0) || 
-            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.rotation.y < 0))
+        if ((_sm.transform.position.x > _sm.Player.position.x && _sm.transform.right.x >= 0) || 
+            (_sm.transform.position.x < _sm.Player.position.x && _sm.transform.right.x < 0))
         {
             _sm.transform.Rotate(0, 180, 0);
         }

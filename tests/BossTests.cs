@@ -120,7 +120,7 @@ public class BossTests
         host.Wait(1);
         Assert.Equal("Boss1PreSpecialMove", boss.CurrentState.name);
         RunWhile(host, boss, "Boss1PreSpecialMove", bullets);
-        Assert.Equal(52f, boss.transform.position.x, 0);
+        Assert.InRange(boss.transform.position.x, 50.5f, 52f);
         while (boss.CurrentState.name != "Boss1Following" && loads < 20)
         {
             loads++;

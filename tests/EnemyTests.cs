@@ -33,6 +33,10 @@ public class EnemyTests
         GameManager.instance.Player.transform.position = new Vector3(-20, 1, 0);
         host.Wait(2);
         Assert.Equal("Patrolling", soldier.CurrentState.name);
+        // It turned to the player on its left, so it patrols on to the left, its probes ahead of it.
+        host.Wait(5);
+        Assert.Equal(-5f, soldier.rb2d.velocity.x);
+        Assert.True(soldier.castPos.position.x < soldier.transform.position.x);
     }
 
     [Theory]
