@@ -15,23 +15,10 @@ namespace UnityEngine
         // Grows the size by amount on every axis (negative shrinks).
         public void Expand(float amount) { size += new Vector3(amount, amount, amount); }
 
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
-
         public bool Intersects(Bounds other)
         {
             Vector3 lo = min, hi = max, olo = other.min, ohi = other.max;
             return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            size = max - min;
-            center = min + size * 0.5f;
         }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float deltaTime => _deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime => (float)_fixedTime;
-        public static float unscaledDeltaTime => (float)fixedUnscaledFrame;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
 
@@ -61,7 +60,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(message?.ToString() ?? "Null", LogType.Log);
-        public static void LogWarning(object message) => Write(message?.ToString() ?? "Null", LogType.Warning);
         public static void LogError(object message) => Write(message?.ToString() ?? "Null", LogType.Error);
 
         public static void LogException(Exception exception)
@@ -177,14 +175,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) => new LayerMask { m_Mask = value };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(_layers, layerName);
-        public static string LayerToName(int layer) => _layers[layer] ?? "";
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
 
         /// <summary>Host: names a user layer in the project's layer table.</summary>
         public static void SetLayerName(int layer, string layerName) => _layers[layer] = layerName;

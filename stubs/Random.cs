@@ -27,17 +27,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 p = new Vector2(value * 2f - 1f, value * 2f - 1f);
-                    if (p.sqrMagnitude <= 1f) return p;
-                }
-            }
-        }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(Shader shader) { name = shader.name; }
-        public Material(Material source) { name = source.name; }
     }
 
     public class Renderer : Component
@@ -29,25 +28,17 @@ namespace UnityEngine
     {
         private Vector3[] _positions = new Vector3[2];
 
-        public int positionCount { get => _positions.Length; set => System.Array.Resize(ref _positions, value); }
         public void SetPosition(int index, Vector3 position) => _positions[index] = position;
         public Vector3 GetPosition(int index) => _positions[index];
     }
 
     public class Animator : Behaviour
     {
-        private static readonly Dictionary<int, string> _names = new Dictionary<int, string>();
         private readonly Dictionary<int, bool> _bools = new Dictionary<int, bool>();
 
-        public static int StringToHash(string name)
-        {
-            int hash = name.GetHashCode();
-            _names[hash] = name;
-            return hash;
-        }
+        public static int StringToHash(string name) => name.GetHashCode();
 
         public void SetBool(int id, bool value) => _bools[id] = value;
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public bool GetBool(int id) => _bools.TryGetValue(id, out var v) && v;
         public bool GetBool(string name) => GetBool(StringToHash(name));
     }
@@ -79,8 +70,6 @@ namespace UnityEngine
             public float constantMin;
             public float constantMax;
             public MinMaxCurve(float constant) { constantMin = constantMax = constant; }
-            public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
-            public float constant { get => constantMax; set => constantMin = constantMax = value; }
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
     }
@@ -107,7 +96,6 @@ namespace UnityEngine.Rendering.Universal
 {
     public class Light2D : Behaviour
     {
-        public float intensity = 1f;
     }
 }
 

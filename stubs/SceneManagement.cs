@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         // -1 for a scene that is not in the build settings.
         public int buildIndex { get; }
-        public bool IsValid() => name != null;
 
         internal Scene(string name, int buildIndex)
         {

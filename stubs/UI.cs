@@ -9,7 +9,6 @@ namespace UnityEngine.Events
     {
         private readonly List<Action<T0>> _listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> call) => _listeners.Add(call);
-        public void RemoveAllListeners() => _listeners.Clear();
         public void Invoke(T0 arg) { foreach (var l in _listeners.ToArray()) l(arg); }
     }
 }
