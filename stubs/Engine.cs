@@ -126,7 +126,7 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy) ActiveChanged(go, false);
                 DestroyTree(go);
-                go.transform.parent?._childrenRemove(go.transform);
+                if (go.transform.parent != null) go.transform.SetParent(null, true);
             }
             else if (obj is Component c)
             {
@@ -147,8 +147,6 @@ namespace UnityEngine
             go._destroyed = true;
             _objects.Remove(go);
         }
-
-        private static void _childrenRemove(this Transform parent, Transform child) => child.SetParent(null, true);
 
         private static void Forget(Component c)
         {

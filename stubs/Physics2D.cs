@@ -164,7 +164,7 @@ namespace UnityEngine
             {
                 foreach (var other in Physics2D.Colliders())
                 {
-                    if (other.isTrigger || own.Contains(other) || other.attachedRigidbody == this) continue;
+                    if (other.isTrigger || own.Contains(other)) continue;
                     Bounds a = mine.bounds, b = other.bounds;
                     bool overlapX = a.max.x > b.min.x + skin && a.min.x < b.max.x - skin;
                     bool overlapY = a.max.y > b.min.y + skin && a.min.y < b.max.y - skin;
