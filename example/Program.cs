@@ -174,6 +174,7 @@ public class Host
         var vcam = UnityEngine.Object.FindObjectOfType<CinemachineVirtualCamera>();
         if (vcam)
             s.AppendLine("camera shake " + F(vcam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain)
+                + " frequency " + F(vcam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_FrequencyGain)
                 + "  impulses " + vcam.GetComponent<CinemachineImpulseSource>().impulseCount);
         foreach (var go in EngineHost.SceneObjects().Where(g => g.activeInHierarchy))
         {

@@ -57,9 +57,6 @@ public static class Scenes
     {
         var f = Frame.Create();
         Ground("Floor", -10, -1, 10, 0);
-        var pressure = GameObject.Find("PressureBar").GetComponent<Slider>();
-        pressure.maxValue = 100;
-        pressure.value = 100;
         Obj("TestLevelManager").Add<TestLevelManager>();
         var panel = Obj("EscapePanel");
         panel.Add<EscapeButtonController>();
@@ -78,9 +75,10 @@ public static class Scenes
         Ground("Floor", -12, -1, 22, 0);
         Ground("Ledge", -9, 0, -5, 2);
         f.Platform("TrapPlatform", 22, -1, 26, 0, true);
-        Ground("Floor2", 26, -1, 150, 0);
+        Ground("Floor2", 26, -1, 36, 0);
+        Ground("Floor3", 38, -1, 150, 0);
         Ground("WallRight", 150, -1, 151, 6);
-        foreach (float x in new[] { 36f, 60f, 84f, 108f, 128f }) Ground("Wall", x, 0, x + 1, 3);
+        foreach (float x in new[] { 60f, 84f, 108f, 128f }) Ground("Wall", x, 0, x + 1, 3);
         Obj("Sign", 2, 3).Add<Billboard>();
         f.Healing(5);
         f.Hose(8);

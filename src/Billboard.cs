@@ -8,7 +8,6 @@ public class Billboard : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        // Camera.current can be null outside camera rendering callbacks.
-        transform.LookAt(Camera.current.transform);
+        transform.LookAt(Camera.main.transform);
     }
 }

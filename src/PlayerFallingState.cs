@@ -23,6 +23,9 @@ internal class PlayerFallingState : PlayerBaseState
         // Landing hands control back to the grounded state, which picks idle or walk.
         if (_ctx.CharacterController.Collisions.ColDown)
         {
+            float source_volume = 0.1f;
+            _ctx.AudioSelector.
+                AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.land, volume: source_volume);
             SwitchState(_factory.Grounded());
             return;
         }
@@ -41,10 +44,7 @@ internal class PlayerFallingState : PlayerBaseState
 
     public override void ExitState()
     {
-        // The landing sound plays on any exit, including a switch into recoil or jump.
-        float source_volume = 0.1f;
-        _ctx.AudioSelector.
-            AudioManagerChannel2.Play(GeneralAudioManager.AudioEffects.land, volume: source_volume);
+
     }
 
     public override void InitializeSubState()

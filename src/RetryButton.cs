@@ -9,6 +9,8 @@ public class RetryButton : MonoBehaviour
     public void DoRetry()
     {
         Debug.Log("Retry");
+        // Closing the failure menu resumes time and audio before the reload, as Reload does.
+        UIManager.instance.OnNotify("CLOSEALL");
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 }

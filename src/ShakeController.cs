@@ -2,8 +2,8 @@ using Cinemachine;
 using UnityEngine;
 
 /// <summary>
-/// Drives the Perlin noise of the Cinemachine virtual camera on this object; only amplitude is set
-/// per shake.
+/// Drives the Perlin noise of the Cinemachine virtual camera on this object; amplitude and frequency
+/// are set per shake.
 /// </summary>
 public class ShakeController : MonoBehaviour
 {
@@ -52,8 +52,6 @@ public class ShakeController : MonoBehaviour
     // Resets Camera to default values (NO SHAKE).
     private void ResetShakeCamera()
     {
-        // Frequency is reset to 1 while ShakeCamera never changes it, so the frequency argument
-        // has no effect.
         shakeControl.m_AmplitudeGain = 0;
         shakeControl.m_FrequencyGain = 1;
     }
@@ -65,6 +63,7 @@ public class ShakeController : MonoBehaviour
         if (_shakeTimer <= 0 || priority == true) // Adds a priority value to potentially interrupt the current shake.
         {
             shakeControl.m_AmplitudeGain = amplitude;
+            shakeControl.m_FrequencyGain = frequency;
             _shakeTimer = time;
         }
     }

@@ -102,9 +102,7 @@ public class UIManager : MonoBehaviour
     {
         //Initialization of the bars and setting of the maximum values.
         HealthBar.SetMaximumValue(maxHealth);
-        // The pressure bar gets its current value here rather than its maximum;
-        // InitializePressureBar sets the maximum.
-        PressureBar.SetCurrentValue(maxPressure);
+        PressureBar.SetMaximumValue(maxPressure);
         BuildingBar.SetMaximumValue(buildingResistance);
     }
 

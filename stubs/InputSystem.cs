@@ -47,9 +47,10 @@ namespace UnityEngine.InputSystem
         public void Enable() { if (!enabled) { enabled = true; _enabled.Add(this); } }
         public void Disable() { enabled = false; _enabled.Remove(this); }
 
-        /// <summary>Host: the device gives every enabled action of that name a value.</summary>
+        /// <summary>Host: the device gives every enabled action of that name a value; a release (zero) is not performed.</summary>
         public static void Perform(string actionName, object value)
         {
+            if (new InputValue(value).Get<float>() == 0f) return;
             foreach (var action in _enabled.ToArray())
                 if (action.name == actionName) action.performed?.Invoke(new CallbackContext(action, value));
         }

@@ -80,8 +80,6 @@ namespace UnityEngine
         public int pixelWidth = 1920, pixelHeight = 1080;
 
         public static Camera main => Object.FindObjectOfType<Camera>();
-        // Outside rendering there is one camera, the main one.
-        public static Camera current => main;
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

@@ -34,7 +34,7 @@ public class MenuTests
     public void PauseStopsTimeAudioAndInputThenSettingsSetsTheVolumeAndPauseResumes()
     {
         var host = TestScene.Open("Level1");
-        host.Run("wait 60", "act PauseGame 1", "act Move 1 0", "wait 30");
+        host.Run("wait 60", "act PauseGame 1", "act PauseGame 0", "act Move 1 0", "wait 30");
         Assert.Equal(("PAUSE", 0f, true), (Menu, Time.timeScale, AudioListener.pause));
         Assert.False(GameManager.instance.Player.GetComponent<PlayerInput>().inputIsActive);
         Assert.Equal("PauseFirstButton", EventSystem.current.currentSelectedGameObject.name);
@@ -170,6 +170,7 @@ public class MenuTests
         Assert.Equal(("FAILURE", 0f), (Menu, Time.timeScale));
         host.Run("click RetryButton.DoRetry", "wait 1");
         Assert.Equal((0f, 100f, false), (PlayerX, GameManager.instance.PlayerHealthSystem.currentHealth, UIManager.instance.inMenu));
+        Assert.Equal((1f, false), (Time.timeScale, AudioListener.pause));
         GameManager.instance.PlayerHealthSystem.TakeDamage(100);
         host.Run("click ButtonFunctions.DoReloadLevel", "wait 1");
         Assert.Equal(("Level1", 1f, false, 100f), (Scene, Time.timeScale, AudioListener.pause, GameManager.instance.PlayerHealthSystem.currentHealth));

@@ -91,6 +91,7 @@ public class PlayerTests
         float before = Pos.y;
         host.Run("act Jump 1", "wait 8");
         Assert.Equal(jumps, Pos.y > before + 0.5f);
+        Assert.NotEqual("land", Player.AudioSelector.AudioManagerChannel2.audioSource.clip?.name);
         host.Run("act Jump 0", "wait 1");
         float speed = Player.CurrentVelocityY;
         host.Run("act Jump 1", "wait 4");

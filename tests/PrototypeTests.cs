@@ -19,6 +19,7 @@ public class PrototypeTests
         var ui = UIManager.instance;
         foreach (var key in new[] { "Space", "P", "B", "H", "E" }) host.Run("key " + key, "wait 1");
         Assert.Equal(new[] { 95f, 95f, 95f }, new[] { Value(ui.HealthBar), Value(ui.PressureBar), Value(ui.BuildingBar) });
+        Assert.Equal(100f, ((Slider)ui.PressureBar.Get("_slider")).maxValue);
         Assert.Equal((1, 1), (ui.GetSavedHostages(), ui.GetKilledEnemies()));
         for (int i = 0; i < 13; i++) host.Run("key P", "wait 1");
         Assert.True(Colour(ui.PressureBar, "_border") == Color.red);

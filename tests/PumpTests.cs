@@ -10,7 +10,8 @@ public class PumpTests
     private static WaterPumpController Pump => Player.PumpController;
     private static float Health => GameManager.instance.PlayerHealthSystem.currentHealth;
     private static string Menu => (string)UIManager.instance.Get("_currentMenu");
-    private static float Shake => Object.FindObjectOfType<CinemachineVirtualCamera>().GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain;
+    private static CinemachineBasicMultiChannelPerlin Noise => Object.FindObjectOfType<CinemachineVirtualCamera>().GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
+    private static (float, float) Shake => (Noise.m_AmplitudeGain, Noise.m_FrequencyGain);
     private static bool Exists(string name) => EngineHost.SceneObjects().Any(g => g.name == name && g.activeInHierarchy);
 
     // A flat floor with the player at x = 0, what build adds, and the first second waited out.
@@ -80,7 +81,7 @@ public class PumpTests
         host.Run("act PumpMovement 1 1", "wait 20");
         Assert.Equal(40f, (float)platform.Get("_resistance"));
         while (platform != null) host.Wait(1);
-        Assert.Equal(7f, Shake);
+        Assert.Equal((7f, 0.5f), Shake);
         Assert.Equal("crash", GeneralAudioManager.Instance.AudioSelector.AudioManagerChannel3.audioSource.clip.name);
     }
 
@@ -145,7 +146,7 @@ public class PumpTests
         var enemy = TestScene.Find<Enemy1SM>();
         host.Run("act PumpMovement 1 0", "act Fire 1");
         while (enemy != null) host.Wait(1);
-        Assert.Equal(7f, Shake);
+        Assert.Equal((7f, 0.5f), Shake);
         host.Wait(1);
         Assert.True(Exists("Blood(Clone)") && Exists("BloodSplatter(Clone)"));
         Assert.StartsWith("death", TestScene.Find<SplashKill>().AudioSource.clip.name);
