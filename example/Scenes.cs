@@ -116,7 +116,7 @@ public static class Scenes
     /// The older prototype parts. Left of the divider at x=18, under a ceiling that holds the chaotic flight: the
     /// state-machine player with PumpController (its new pump off), ShootTest, a HealthSystem target, a hostage,
     /// a crate and an EnemyController behind it. Right of it: the legacy PlayerController, its terrorist, its hose
-    /// and EndGame's 3D trigger. The runtime sets to the left.
+    /// and EndGame's trigger. The runtime sets to the left.
     /// </summary>
     private static void Prototype()
     {
@@ -167,7 +167,6 @@ public static class Scenes
         var old = Obj("OldPlayer", 22, 1);
         old.Box(1, 2);
         old.Body().freezeRotation = true;
-        old.Add<BoxCollider>().size = new Vector3(1, 2, 1);
         var projectile = Prefab("Projectile", 0, "Projectile");
         projectile.Body();
         projectile.Add<CircleCollider2D>().Set("isTrigger", true).Set("radius", 0.2f);
@@ -188,7 +187,7 @@ public static class Scenes
         Obj("ThingDisabler").Add<ThingDisabler>().Set = set;
 
         var endGame = Obj("EndGame", 40, 1);
-        endGame.Add<BoxCollider>().Set("isTrigger", true).Set("size", new Vector3(1, 4, 1));
+        endGame.Box(1, 4, true);
         endGame.Add<EndGame>();
         f.Despawn(-30, 70, -15);
     }

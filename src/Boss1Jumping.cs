@@ -45,9 +45,8 @@ public class Boss1Jumping : BaseState
     {
         base.UpdateLogic();
 
-        // This check runs in the first frame too, so a boss already at or below startingHeight
-        // could end the jump before rising. Here it snaps back to the takeoff height.
-        if (_sm.transform.position.y <= startingHeight)
+        // Landing counts only once the boss is coming down; it then snaps back to the takeoff height.
+        if (currentVelocityY < 0 && _sm.transform.position.y <= startingHeight)
         {
             _sm.rb2d.velocity = new Vector2(_sm.rb2d.velocity.x, 0);
 

@@ -50,12 +50,12 @@ public class Boss1SpecialMove : BaseState
         if (bulletsShot >= _sm.specialMoveBulletsNumberPerFlurry)
         {
             // flurriesShot lives on the state machine, so the count survives leaving and
-            // re-entering this state; with numberOfFlurries 3 the boss reloads three times before
-            // following again.
+            // re-entering this state; with numberOfFlurries 3 the boss fires three flurries, loading
+            // before each, before following again.
+            _sm.flurriesShot++;
             if (_sm.flurriesShot < _sm.numberOfFlurries)
             {
                 _sm.ChangeState(_sm.loadingState);
-                _sm.flurriesShot++;
             }
             else
             {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Loads MainMenu on a 3D trigger enter; 2D colliders never call OnTriggerEnter.
+/// Loads MainMenu when something enters its 2D trigger.
 /// </summary>
 public class EndGame : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class EndGame : MonoBehaviour
     {
         
     }
-    private void OnTriggerEnter(Collider other)
+    private void OnTriggerEnter2D(Collider2D other)
     {
         Debug.Log("conflict");
         SceneManager.LoadScene("MainMenu");

@@ -48,9 +48,8 @@ public class EnemyController : MonoBehaviour
             }
 
             TakeDamage(Hit);
-            // The water unit is destroyed here rather than disabled, so it does not go back to the
-            // pool.
-            Destroy(col.gameObject);
+            // The water unit is turned off, so it goes back to the pool.
+            col.gameObject.SetActive(false);
         }
     }
 }

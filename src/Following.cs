@@ -59,9 +59,8 @@ public class Following : BaseState
 
         float d = Vector2.Distance(_sm.transform.position, _sm.player.position);
 
-        // This distance check runs after the threshold checks, so within sight it overrides a
-        // SpecialMove switch made earlier in the same frame.
-        if (d <= _sm.sightDistance)
+        // A SpecialMove switch made above stands; the distance check only runs without one.
+        if (stateMachine.CurrentState == this && d <= _sm.sightDistance)
         {
             stateMachine.ChangeState(_sm.standingState);
         }

@@ -107,16 +107,15 @@ public class PumpController : MonoBehaviour
                 bullet.transform.position = _firingPosition.position;
                 bullet.transform.rotation = _firingPosition.rotation;
                 bullet.gameObject.transform.localScale = new Vector2(newScale, newScale);
+                WaterUnitController wUnitController = bullet.GetComponent<WaterUnitController>();
+                // This call also sets the unit's lifetime, so it comes before OnEnable starts the timer.
+                float waterUnitRadius = wUnitController.GetLinearRadius(PressureLevel);
                 // Placement and scale are set before SetActive so the unit never shows for a frame
                 // at its old place.
                 bullet.SetActive(true);
             
-                WaterUnitController wUnitController = bullet.GetComponent<WaterUnitController>();
                 wUnitController.InitializeWaterUnit(_firingPosition.position, PressureLevel);
 
-                // This call also sets the unit's lifetime; OnEnable has already started its timer
-                // with the old value.
-                float waterUnitRadius = wUnitController.GetLinearRadius(PressureLevel);
                 RaycastHit hit;
 
                 // This is a 3D raycast, so it only hits 3D colliders.

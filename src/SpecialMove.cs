@@ -76,9 +76,7 @@ public class SpecialMove : BaseState
 
         //45
         GameObject bullet2 = Object.Instantiate(_sm.bulletPrefab, _sm.firePoints[2].position, Quaternion.identity);
-        // (0.5, 0.5) has a length of about 0.707, so the 45 and 135 degree bullets fly slower than
-        // the rest, at about 0.71 * bulletSpeed.
-        direction = new Vector2(0.5f, 0.5f);
+        direction = new Vector2(0.5f, 0.5f).normalized;
         bullet2.GetComponent<Rigidbody2D>().velocity = direction * _sm.bulletSpeed;
 
         //67.5
@@ -98,7 +96,7 @@ public class SpecialMove : BaseState
 
         //135
         GameObject bullet6 = Object.Instantiate(_sm.bulletPrefab, _sm.firePoints[6].position, Quaternion.identity);
-        direction = new Vector2(-0.5f, 0.5f);
+        direction = new Vector2(-0.5f, 0.5f).normalized;
         bullet6.GetComponent<Rigidbody2D>().velocity = direction * _sm.bulletSpeed;
 
         //157.5

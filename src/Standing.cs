@@ -60,9 +60,8 @@ public class Standing : BaseState
 
         float d = Vector2.Distance(_sm.transform.position, _sm.player.position);
 
-        // This check comes last, so going out of range overrides a SpecialMove switch made earlier
-        // in the same frame.
-        if (d > _sm.sightDistance)
+        // A SpecialMove switch made above stands; the range check only runs without one.
+        if (stateMachine.CurrentState == this && d > _sm.sightDistance)
         {
             stateMachine.ChangeState(_sm.followingState);
         }

@@ -90,6 +90,7 @@ namespace UnityEngine
         {
             if (!c._onEnabled) return;
             c._onEnabled = false;
+            if (c is Collider2D collider) Physics2D.Forget(collider);
             Call(c, "OnDisable");
         }
 
@@ -351,7 +352,6 @@ namespace UnityEngine
                 Time.BeginFixedStep();
                 Broadcast("FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
-                Physics.Simulate();
             }
             Time.EndFixedSteps();
             RunStarts();
@@ -382,7 +382,6 @@ namespace UnityEngine
             _invokes.Clear();
             _pendingStart.Clear();
             Physics2D.Clear();
-            Physics.Clear();
             ActiveScene = new Scene(sceneName, SceneManager.IndexOf(sceneName));
             Loading = true;
             try { EngineHost.SceneBuilder?.Invoke(sceneName); }

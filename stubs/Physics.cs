@@ -1,5 +1,4 @@
-// Stand-in for Unity's 3D physics, as far as the scripts use it: box colliders, Physics.Raycast and
-// OnTriggerEnter(Collider) from overlap tests.
+// Stand-in for Unity's 3D physics, as far as the scripts use it: box colliders and Physics.Raycast.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,7 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -39,8 +37,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        private static HashSet<(Collider, Collider)> _contacts = new HashSet<(Collider, Collider)>();
-
         private static IEnumerable<Collider> Colliders() => Engine.Live<Collider>().Where(c => c.enabled);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
@@ -71,24 +67,5 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
-
-        // OnTriggerEnter goes to both objects when a pair with a trigger starts to overlap.
-        internal static void Simulate()
-        {
-            var all = Colliders().ToList();
-            var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < all.Count; i++)
-                for (int j = i + 1; j < all.Count; j++)
-                    if ((all[i].isTrigger || all[j].isTrigger) && all[i].bounds.Intersects(all[j].bounds)) now.Add((all[i], all[j]));
-            foreach (var (a, b) in now)
-            {
-                if (_contacts.Contains((a, b))) continue;
-                if (a && b) a.gameObject.SendMessage("OnTriggerEnter", b);
-                if (a && b) b.gameObject.SendMessage("OnTriggerEnter", a);
-            }
-            _contacts = now;
-        }
-
-        internal static void Clear() => _contacts.Clear();
     }
 }

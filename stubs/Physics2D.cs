@@ -264,5 +264,8 @@ namespace UnityEngine
         }
 
         internal static void Clear() => _contacts.Clear();
+
+        // A collider that is turned off loses its contacts, so it enters again when it comes back.
+        internal static void Forget(Collider2D collider) => _contacts.RemoveWhere(pair => pair.Item1 == collider || pair.Item2 == collider);
     }
 }

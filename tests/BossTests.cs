@@ -53,8 +53,13 @@ public class BossTests
         {
             var bullets = Bullets();
             int before = bullets.Count;
+            // The threshold is crossed as the distance calls for the other of Following and Standing
+            // (its own shot held back).
+            boss.CurrentState.Set("timer", 0f);
+            boss.transform.position = new Vector3(boss.CurrentState.name == "Standing" ? -25 : -12, boss.transform.position.y, 0);
             boss.healthSystem.currentHealth = health;
             host.Wait(1);
+            Assert.All(Bullets().Except(bullets), b => Assert.Equal(boss.bulletSpeed, b.GetComponent<Rigidbody2D>().velocity.magnitude, 3));
             RunWhile(host, boss, "SpecialMove", bullets);
             Assert.Equal(90, bullets.Count - before);
             Assert.Equal("Following", boss.CurrentState.name);
@@ -105,11 +110,27 @@ public class BossTests
             if (!before && boss.CurrentState.name == "Boss1Jumping") takeoffs.Add(Time.time);
         }
         Assert.True(takeoffs.Count >= 2);
+        // Every jump leaves the ground, whichever frame of the physics steps it starts on.
+        float ground = boss.transform.position.y;
+        for (int phase = 0; phase < 6; phase++)
+        {
+            // Six frames hold five physics steps: one frame in six has none.
+            while (Time.frameCount % 6 != phase) host.Wait(1);
+            boss.lastJump = -10;
+            float rise = 0;
+            host.Wait(1);
+            for (int i = 0; i < 120 && boss.CurrentState.name == "Boss1Jumping"; i++)
+            {
+                host.Wait(1);
+                rise = Mathf.Max(rise, boss.transform.position.y - ground);
+            }
+            Assert.True(rise > 1);
+        }
         Assert.All(takeoffs.Zip(takeoffs.Skip(1), (a, b) => b - a), gap => Assert.True(gap > 2));
     }
 
     [Fact]
-    public void Boss1RunsToTheLedgeLoadsElevenTimesWithFlurriesOfTenThenFollows()
+    public void Boss1RunsToTheLedgeLoadsTenTimesWithFlurriesOfTenThenFollows()
     {
         var host = Scene(f => f.Boss1(9, f.Exit(45)), 52);
         var boss = TestScene.Find<Boss1SM>();
@@ -129,8 +150,8 @@ public class BossTests
             Assert.Equal("machineGun", boss.AudioManagerChannel1.audioSource.clip.name);
             RunWhile(host, boss, "Boss1SpecialMove", bullets);
         }
-        Assert.Equal(11, loads);
-        Assert.Equal(110, bullets.Count - before);
+        Assert.Equal(10, loads);
+        Assert.Equal(100, bullets.Count - before);
         host.Wait(60);
         Assert.NotEqual("Boss1PreSpecialMove", boss.CurrentState.name);
     }

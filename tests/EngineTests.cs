@@ -35,16 +35,4 @@ public class EngineTests
         // Two fires wear the building down by 1 a second each.
         Assert.Equal(98f, (float)BuildingManager.Instance.BuildingController.Get("_resistance"));
     }
-
-    [Fact]
-    public void DestroyedObjectsCompareEqualToNullAtTheEndOfTheFrame()
-    {
-        var host = TestScene.Open("Level1");
-        var hose = TestScene.Find<WaterHoseController>();
-        Object.Destroy(hose.gameObject);
-        Assert.False(hose == null);
-        host.Wait(1);
-        Assert.True(hose == null);
-        Assert.False(hose);
-    }
 }

@@ -121,30 +121,47 @@ public class PrototypeTests
         host.Run("act Fire 1", "wait 20");
         Assert.Equal(120 - 10 * 20 / 60f, pump.PressureLevel, 2);
         Assert.InRange(target.currentHealth, 0.5f, 4.5f);
-        host.Wait(220);
+        // Each unit lives as long as its range at the firing pressure: about 7 units from the player.
+        Assert.InRange(Farthest(host, 220), 7f, 8.5f);
         Assert.Equal(80, pump.PressureLevel, 1);
         Assert.True(target == null);
         Assert.Equal(1, UIManager.instance.GetKilledEnemies());
         Assert.Equal(9.6f, hostage.transform.position.x, 1);
-        Assert.DoesNotContain(ObjectPool.SharedInstance.pooledObjects, u => u.activeSelf && u.transform.position.x > 9.5f);
         host.Run("act Fire 0", "wait 1");
         Assert.Equal(85, pump.PressureLevel, 1);
         host.Run("wait 90", "act Move 1 0", "wait 30");
         Assert.Equal(90, pump.PressureLevel, 1);
         Assert.Equal(10, line.GetPosition(1).x, 2);
+        // Against the crate, each unit handed out again enters it again and stops there.
+        host.Run("act Fire 1");
+        Assert.InRange(Farthest(host, 90), 10f, 11f);
+        host.Run("act Fire 0");
         host.Run("wait 90", "act Jump 1", "wait 12", "act Move 0 0", "act Jump 0", "wait 40", "act Fire 1", "wait 30");
-        Assert.Equal(95, (float)TestScene.Find<EnemyController>().Get("life"));
-        Assert.Equal(10, ObjectPool.SharedInstance.pooledObjects.Count(u => u == null));
+        // More than ten units hit it in half a second: each goes back to the pool.
+        Assert.InRange((float)TestScene.Find<EnemyController>().Get("life"), 80, 94.5f);
+        Assert.Equal(0, ObjectPool.SharedInstance.pooledObjects.Count(u => u == null));
         host.Run("wait 600", "act Move 0 1", "wait 1");
         Assert.Equal(30, pump.PressureLevel);
         Assert.Equal(31.2f, line.GetPosition(1).y, 2);
+    }
+
+    // The farthest x that an active water unit reaches in the frames run.
+    private static float Farthest(Host host, int frames)
+    {
+        float farthest = 0;
+        for (int i = 0; i < frames; i++)
+        {
+            host.Wait(1);
+            foreach (var unit in ObjectPool.SharedInstance.pooledObjects.Where(u => u != null && u.activeSelf)) farthest = Mathf.Max(farthest, unit.transform.position.x);
+        }
+        return farthest;
     }
 
     [Theory]
     [InlineData(80f, 99.5f)]
     [InlineData(50f, 99.7f)]
     [InlineData(20f, 99.9f)]
-    public void EnemyControllerTakesDamageByPressureBandAndDestroysTheUnit(float pressure, float life)
+    public void EnemyControllerTakesDamageByPressureBandAndTurnsTheUnitOff(float pressure, float life)
     {
         var host = TestScene.Open("Prototype");
         var enemy = TestScene.Find<EnemyController>();
@@ -154,7 +171,7 @@ public class PrototypeTests
         unit.GetComponent<WaterUnitController>().InitializeWaterUnit(unit.transform.position, pressure);
         host.Wait(2);
         Assert.Equal(life, (float)enemy.Get("life"), 3);
-        Assert.True(unit == null);
+        Assert.False(unit.activeSelf);
     }
 
     [Fact]
