@@ -173,9 +173,11 @@ public class Host
         if (BuildingManager.Instance) s.AppendLine("building resistance " + F((float)BuildingManager.Instance.BuildingController.Get("_resistance")));
         var vcam = UnityEngine.Object.FindObjectOfType<CinemachineVirtualCamera>();
         if (vcam)
-            s.AppendLine("camera shake " + F(vcam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain)
-                + " frequency " + F(vcam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_FrequencyGain)
+        {
+            var noise = vcam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
+            s.AppendLine("camera shake " + F(noise.m_AmplitudeGain) + " frequency " + F(noise.m_FrequencyGain)
                 + "  impulses " + vcam.GetComponent<CinemachineImpulseSource>().impulseCount);
+        }
         foreach (var go in EngineHost.SceneObjects().Where(g => g.activeInHierarchy))
         {
             string line = Describe(go);
