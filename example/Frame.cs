@@ -246,13 +246,13 @@ public class Frame
         return hostage;
     }
 
-    /// <summary>A platform of the building: a trap falls under the player, any other breaks under water.</summary>
+    /// <summary>A platform of the building: a trap falls under the player, any other is a wall that breaks under water.</summary>
     public GameObject Platform(string name, float x0, float y0, float x1, float y1, bool trap)
     {
         var platform = Ground(name, x0, y0, x1, y1, Building);
         platform.tag = "Platform";
         platform.Box(x1 - x0, y1 - y0, true);
-        platform.Add<CollapsingPathwayController>().Set("_isTrap", trap).Set("_timeLimit", trap ? 1f : 0f).Set("visualffect", Effect("Debris"));
+        platform.Add<CollapsingPathwayController>().Set("_isTrap", trap).Set("_isWall", !trap).Set("_timeLimit", trap ? 1f : 0f).Set("visualffect", Effect("Debris"));
         return platform;
     }
 

@@ -52,7 +52,7 @@ public static class Scenes
         Obj("QuitButton", 0, 0, canvas.transform).Add<QuitButton>();
     }
 
-    // The menus and bars alone, driven by TestLevelManager's keys; a spare bar (BarSlider) and the escape panel.
+    // The menus and bars alone, driven by TestLevelManager's keys; a spare bar (BarSlider) and the escape panel, placed hidden.
     private static void UITest()
     {
         var f = Frame.Create();
@@ -60,6 +60,7 @@ public static class Scenes
         Obj("TestLevelManager").Add<TestLevelManager>();
         var panel = Obj("EscapePanel");
         panel.Add<EscapeButtonController>();
+        panel.SetActive(false);
         var bar = Obj("BarSlider");
         var border = Obj("Border", 0, 0, bar.transform).Add<Image>();
         border.color = Color.black;

@@ -44,7 +44,10 @@ public class BarSlider : MonoBehaviour
 		blinkingActive = false;
 		// CancelInvoke with no name stops every pending Invoke on this component.
 		CancelInvoke();
-		border.color = Color.black;
+		if (border != null)
+		{
+			border.color = Color.black;
+		}
 	}
 	void Blink()
 	{

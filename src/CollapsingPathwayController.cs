@@ -56,7 +56,7 @@ public class CollapsingPathwayController : MonoBehaviour
 
     public void TakeDamage()
     {
-        if (_isWall)
+        if (!_isWall)
         {
             return;
         }

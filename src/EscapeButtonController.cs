@@ -8,7 +8,9 @@ public class EscapeButtonController : MonoBehaviour
     private bool _currentState;
     private void Awake()
     {
-        // Hiding in Awake means the panel starts closed whatever its scene state is.
+        // Hiding in Awake means the panel starts closed whatever its scene state is; a panel placed
+        // hidden wakes when ChangeState opens it, and stays open.
+        if (_currentState) return;
         gameObject.SetActive(false);
         _currentState = false;
     }

@@ -13,6 +13,7 @@ internal class PlayerGroundedState : PlayerBaseState
         if (_ctx.PumpController.IsPressureModeAvailable())
         {
             SwitchState(_factory.Recoil());
+            return;
         }
 
 

@@ -109,7 +109,7 @@ public class ShootTest : MonoBehaviour
         MovementA = pumpVFX.GetVector3("MovementA");
         MovementB = pumpVFX.GetVector3("MovementB");
         LifetimeA = pumpVFX.GetFloat("LifetimeA");
-        LifetimeB = pumpVFX.GetFloat("LifetimeA");
+        LifetimeB = pumpVFX.GetFloat("LifetimeB");
     }
 
 }

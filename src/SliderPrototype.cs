@@ -23,6 +23,10 @@ public class SliderPrototype : MonoBehaviour //THIS IS A PROTOTYPE THAT CAN BE U
 	/// </summary>
 	public void SetMaximumValue(float maximumValue) //SETS MAXIMUM VALUE
 	{
+		if (_blinkingActive)
+		{
+			StopBlinkingAlert();
+		}
 		_slider.maxValue = maximumValue;
         _slider.value = maximumValue;
         _fill.color = _gradient.Evaluate(1);
