@@ -92,10 +92,10 @@ public class Boss1PreSpecialMove : BaseState
     {
         bool val = false;
 
-        float castDist = baseCastDist;
+        float castDist = facingDirection == LEFT ? -baseCastDist : baseCastDist;
 
         Vector3 endPos = _sm.castPos.position;
-        // The wall probe looks 0.2 units along world +x from castPos, which turns with the body.
+        // The wall probe looks 0.2 units from castPos, which turns with the body, toward the facing.
         endPos.x += castDist;
 
         if (Physics2D.Linecast(_sm.castPos.position, endPos, 1 << LayerMask.NameToLayer("Destructible") | 1 << LayerMask.NameToLayer("Ground")))

@@ -8,6 +8,8 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         // -1 for a scene that is not in the build settings.
         public int buildIndex { get; }
+        // False while the scene's objects are destroyed by a scene load.
+        public bool isLoaded => !Engine.Unloading;
 
         internal Scene(string name, int buildIndex)
         {

@@ -24,20 +24,28 @@ public class BossTests
         }
     }
 
-    [Fact]
-    public void BossFollowsBeyondFifteenThenStandsAndShootsEveryHalfSecond()
+    // The boss starts left (side 1) or right (-1) of the player.
+    [Theory]
+    [InlineData(1f)]
+    [InlineData(-1f)]
+    public void BossFollowsBeyondFifteenThenStandsAndShootsEveryHalfSecond(float side)
     {
-        var host = Scene(f => f.Boss(-25));
+        var host = Scene(f => f.Boss(-25 * side));
         var boss = TestScene.Find<BossSM>();
         host.Wait(60);
         Assert.Equal("Following", boss.CurrentState.name);
-        Assert.Equal(-20f, boss.transform.position.x, 0);
-        host.Wait(70);
+        Assert.Equal(-20f * side, boss.transform.position.x, 0);
+        // It faces the player at every step, on the way and standing.
+        for (int i = 0; i < 70; i++)
+        {
+            host.Wait(1);
+            Assert.True(boss.transform.right.x * side > 0);
+        }
         Assert.Equal("Standing", boss.CurrentState.name);
         host.Wait(60);
         float health = Health;
         host.Wait(180);
-        Assert.Equal(-15f, boss.transform.position.x, 0);
+        Assert.Equal(-15f * side, boss.transform.position.x, 0);
         // One shot each 0.52 s (26 steps): 5 or 6 hits of 5 in three seconds.
         Assert.InRange(health - Health, 25, 30);
     }
@@ -154,6 +162,36 @@ public class BossTests
         Assert.Equal(100, bullets.Count - before);
         host.Wait(60);
         Assert.NotEqual("Boss1PreSpecialMove", boss.CurrentState.name);
+    }
+
+    [Fact]
+    public void Boss1RunningLeftLoadsAsItReachesTheWall()
+    {
+        var host = Scene(f => { Build.Ground("Wall", -20, 0, -19, 4); f.Boss1(-9, f.Exit(35)); });
+        var boss = TestScene.Find<Boss1SM>();
+        var body = boss.GetComponent<BoxCollider2D>();
+        host.Wait(2);
+        boss.healthSystem.currentHealth = 66;
+        for (int i = 0; i < 120 && body.bounds.min.x > -18.99f; i++) host.Wait(1);
+        // The wall probe looks ahead of the run, so the boss has turned back to load when it gets there.
+        Assert.Equal("Boss1Loading", boss.CurrentState.name);
+        Assert.True(boss.transform.right.x > 0);
+    }
+
+    [Fact]
+    public void ReloadingTheLevelWithTheBossAliveKeepsTheExitHidden()
+    {
+        GameObject exit = null;
+        // The boss is unloaded before the exit and its controller.
+        var host = Scene(f =>
+        {
+            var defeated = Build.Obj("Boss").Add<BossDefeated>();
+            exit = f.Exit(35);
+            defeated.Set("_endOfLevelController", Build.Obj("EndOfLevelController").Add<EndOfLevelController>().Set("_endOfLevel", exit));
+        });
+        var before = exit;
+        host.Run("click ButtonFunctions.DoReloadLevel", "wait 1");
+        Assert.False(before.activeSelf);
     }
 
     [Fact]
