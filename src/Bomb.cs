@@ -63,12 +63,13 @@ public class Bomb : MonoBehaviour
     #endregion
     void OnDestroy()
     {
-        // Explosion and area damage run on any destruction, including scene unload.
+        // Explosion and area damage run when the bomb is destroyed in play, not when its scene unloads.
+        if (!gameObject.scene.isLoaded) return;
         VFXManager.Instance.InstantiateExplosionVFX(transform.position);
         const float volume = 0.1f;
         GeneralAudioManager.Instance.AudioSelector.AudioManagerChannel3.PlayOneShot(GeneralAudioManager.AudioEffects.explosion2, volume);
-        // Every HealthSystem in range takes damage, whatever its layer; hitLayers is not used.
-        Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, splashDamageRange);
+        // Every HealthSystem in range on hitLayers takes damage.
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, splashDamageRange, hitLayers);
         foreach (Collider2D col in colliders)
         {
             HealthSystem damage = col.GetComponent<HealthSystem>();

@@ -104,10 +104,10 @@ public class Guarding : BaseState
     {
         bool val = false;
 
-        float castDist = baseCastDist;
+        float castDist = facingDirection == LEFT ? -baseCastDist : baseCastDist;
 
         Vector3 endPos = _sm.castPos.position;
-        // The wall probe always extends toward +x in world space, 0.2 units from castPos.
+        // The wall probe extends 0.2 units from castPos toward the facing.
         endPos.x += castDist;
 
         if (Physics2D.Linecast(_sm.castPos.position, endPos, 1 << LayerMask.NameToLayer("Destructible") | 1 << LayerMask.NameToLayer("Ground")))

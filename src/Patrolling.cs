@@ -104,10 +104,10 @@ public class Patrolling : BaseState
     private bool IsHittingWall()
     {
         bool val = false;
-		float castDist = baseCastDist;
+		float castDist = facingDirection == LEFT ? -baseCastDist : baseCastDist;
 
         Vector3 targetPos = _sm.castPos.position;
-        // The probe always extends toward +x in world space, 0.2 units from castPos.
+        // The probe extends 0.2 units from castPos toward the facing.
         targetPos.x += castDist;
 
         // Raycast to verify if the platform is destructible or in ground (not destructible) to change direction

@@ -126,7 +126,7 @@ public class PatrollingNew : BaseState
     private bool IsHittingWall()
     {
         bool val = false;
-		float castDist = baseCastDist;
+		float castDist = facingDirection == LEFT ? -baseCastDist : baseCastDist;
 
         Vector3 targetPos = _sm.castPos.position;
         targetPos.x += castDist;

@@ -147,10 +147,10 @@ public class ShootingMove : BaseState
     private bool IsBackFacingWall()
     {
         bool val = false;
-        float castDist = baseCastDist;
+        float castDist = facingDirection == LEFT ? -baseCastDist : baseCastDist;
 
         Vector3 targetPos = _sm.castPos2.position;
-        // Casts 0.2 units toward -x in world space from castPos2.
+        // Casts 0.2 units from castPos2 away from the facing.
         targetPos.x -= castDist;
 
         // Raycast to verify if there is a wall (in ground) behind

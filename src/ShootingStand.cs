@@ -35,6 +35,7 @@ public class ShootingStand : BaseState
         {
 
             stateMachine.ChangeState(((Enemy1NewSM)stateMachine).patrollingState);
+            return;
         }
 
         // Move back while shooting when the player is too close and there is room behind
@@ -119,7 +120,7 @@ public class ShootingStand : BaseState
     private bool IsBackFacingWall()
     {
         bool val = false;
-        float castDist = baseCastDist;
+        float castDist = _sm.transform.right.x < 0 ? -baseCastDist : baseCastDist;
 
         Vector3 targetPos = _sm.castPos2.position;
         targetPos.x -= castDist;

@@ -59,6 +59,33 @@ public class EnemyTests
         Assert.InRange(X<Enemy1SM>(), 9f, 11.5f);
     }
 
+    [Theory]
+    [InlineData("Soldier")]
+    [InlineData("NewSoldier")]
+    [InlineData("Bomber")]
+    public void PatrolTurnsShortOfAWallOnEitherSide(string kind)
+    {
+        StateMachine sm = null;
+        var host = Scene(f =>
+        {
+            Build.Ground("WallLeft", 10, 0, 11, 3);
+            Build.Ground("WallRight", 19, 0, 20, 3);
+            f.Player.transform.position = new Vector3(-25, 1, 0);
+            sm = kind == "Soldier" ? f.Soldier(15) : kind == "NewSoldier" ? f.NewSoldier(15) : f.Bomber(15);
+        }, wait: 0);
+        var body = sm.GetComponent<BoxCollider2D>();
+        float left = 9, right = 9;
+        for (int i = 0; i < 600; i++)
+        {
+            host.Wait(1);
+            left = Mathf.Min(left, body.bounds.min.x - 11);
+            right = Mathf.Min(right, 19 - body.bounds.max.x);
+        }
+        // The wall probe looks ahead of the facing, so the turn comes 0.1 to 0.3 short of each wall.
+        Assert.InRange(left, 0.05f, 0.3f);
+        Assert.InRange(right, 0.05f, 0.3f);
+    }
+
     [Fact]
     public void NewSoldierPausesThreeSecondsAfterATurn()
     {
@@ -71,17 +98,45 @@ public class EnemyTests
         Assert.True(X<Enemy1NewSM>() < turnedAt - 1);
     }
 
+    // The soldier stands 4 from the player, facing it from the left (side 1) or the right (-1); the wall, if any,
+    // stands that far behind its centre.
     [Theory]
-    [InlineData(false, "ShootingMove")]
-    [InlineData(true, "ShootingStand")]
-    public void NewSoldierBacksAwayFromTheCloserPlayerUnlessAWallIsBehind(bool wall, string state)
+    [InlineData(0f, 1f, "ShootingMove")]
+    [InlineData(0.65f, 1f, "ShootingStand")]
+    [InlineData(0.65f, -1f, "ShootingStand")]
+    [InlineData(1.4f, -1f, "ShootingMove")]
+    public void NewSoldierBacksAwayFromTheCloserPlayerUntilAWallIsBehind(float wall, float side, string state)
     {
-        var host = Scene(f => { if (wall) Build.Ground("Wall", -6, 0, -4.5f, 3); f.NewSoldier(-4); }, wait: 5);
+        var host = Scene(f =>
+        {
+            if (wall > 0) Build.Ground("Wall", side > 0 ? -6 : 4 + wall, 0, side > 0 ? -4 - wall : 6, 3);
+            f.NewSoldier(-4 * side).transform.Rotate(0, side > 0 ? 0 : 180, 0);
+        }, wait: 5);
         Assert.Equal(state, State<Enemy1NewSM>());
-        host.Wait(55);
+        var body = TestScene.Find<Enemy1NewSM>().GetComponent<BoxCollider2D>();
+        float gap = 9;
+        for (int i = 0; i < 115; i++)
+        {
+            host.Wait(1);
+            gap = Mathf.Min(gap, side > 0 ? body.bounds.min.x + 4 + wall : 4 + wall - body.bounds.max.x);
+        }
         Assert.True(Health < 100);
-        // Back to just past 5 from the player, or held where it stood.
-        Assert.Equal(wall ? -4f : -5f, X<Enemy1NewSM>(), 0);
+        // Back to just past 5 from the player, or held short of the wall.
+        if (wall > 0) Assert.True(gap > 0.05f);
+        else Assert.Equal(-5f, X<Enemy1NewSM>(), 0);
+    }
+
+    [Fact]
+    public void NewSoldierPatrolsOnWhenThePlayerHidesWithinRunDistance()
+    {
+        var host = Scene(f => { Build.Ground("Wall", 10, 0, 10.5f, 3); f.NewSoldier(8); }, wait: 30);
+        var soldier = TestScene.Find<Enemy1NewSM>();
+        Assert.Equal("ShootingStand", soldier.CurrentState.name);
+        GameManager.instance.Player.transform.position = new Vector3(11.5f, 1, 0);
+        host.Wait(3);
+        Assert.Equal("PatrollingNew", soldier.CurrentState.name);
+        // It turned to the player on its right before losing sight, so it patrols on to the right.
+        Assert.Equal(5f, soldier.rb2d.velocity.x);
     }
 
     [Fact]
@@ -102,6 +157,19 @@ public class EnemyTests
         GameManager.instance.Player.transform.position = new Vector3(-20, 1, 0);
         host.Wait(2);
         Assert.True(animator.GetBool("isRunning") && !animator.GetBool("isStanding"));
+        // It faced the player on its left, so it guards on to the left.
+        Assert.True(bomber.rb2d.velocity.x < 0);
+    }
+
+    [Fact]
+    public void ABombInFlightWhenTheLevelReloadsDoesNotExplode()
+    {
+        var host = Scene(f => f.Bomber(8), wait: 0);
+        for (int i = 0; i < 120 && Named("Bomb(Clone)").Length == 0; i++) host.Wait(1);
+        var channel = GeneralAudioManager.Instance.AudioSelector.AudioManagerChannel3.audioSource;
+        Assert.Null(channel.lastOneShot);
+        host.Run("click ButtonFunctions.DoReloadLevel", "wait 1");
+        Assert.Null(channel.lastOneShot);
     }
 
     [Fact]
@@ -114,13 +182,14 @@ public class EnemyTests
     }
 
     [Theory]
-    [InlineData(1.5f, 85f)]
-    [InlineData(1.7f, 100f)]
-    public void BombBlastHurtsHealthWithinOneAndAHalf(float distance, float left)
+    [InlineData(1.5f, Layers.Action, 85f)]
+    [InlineData(1.7f, Layers.Action, 100f)]
+    [InlineData(1.5f, Layers.Enemy, 100f)]
+    public void BombBlastHurtsHealthOnItsLayersWithinOneAndAHalf(float distance, int layer, float left)
     {
         GameObject prefab = null;
         var host = Scene(f => prefab = f.BombPrefab);
-        var target = Build.Obj("Target", 5 + distance, 1);
+        var target = Build.Obj("Target", 5 + distance, 1, null, layer);
         target.Box(0.2f, 0.2f);
         var health = target.Add<HealthSystem>();
         var start = new Vector3(2, 2.6f, 0);
@@ -133,10 +202,12 @@ public class EnemyTests
     [Fact]
     public void KamikazeChasesJumpsAndExplodesBesideThePlayer()
     {
-        var host = Scene(f => f.Kamikaze(10, 30), wait: 30);
+        // Placed facing left, toward the player.
+        var host = Scene(f => f.Kamikaze(10, 30).transform.Rotate(0, 180, 0), wait: 30);
         var kamikaze = TestScene.Find<KamikazeEnemySM>();
         Assert.Equal("kamikaze", kamikaze.AudioManagerChannel1.audioSource.clip.name);
         Assert.Equal(-7f, kamikaze.rb2d.velocity.x);
+        Assert.True(kamikaze.transform.right.x < 0);
         for (int i = 0; i < 120 && kamikaze.CurrentState.name == "Chasing"; i++) host.Wait(1);
         Assert.InRange(kamikaze.transform.position.x, 2.9f, 3.2f);
         for (int i = 0; i < 120 && kamikaze != null; i++) host.Wait(1);
