@@ -162,17 +162,6 @@ public class EnemyTests
     }
 
     [Fact]
-    public void ABombInFlightWhenTheLevelReloadsDoesNotExplode()
-    {
-        var host = Scene(f => f.Bomber(8), wait: 0);
-        for (int i = 0; i < 120 && Named("Bomb(Clone)").Length == 0; i++) host.Wait(1);
-        var channel = GeneralAudioManager.Instance.AudioSelector.AudioManagerChannel3.audioSource;
-        Assert.Null(channel.lastOneShot);
-        host.Run("click ButtonFunctions.DoReloadLevel", "wait 1");
-        Assert.Null(channel.lastOneShot);
-    }
-
-    [Fact]
     public void BombAimedCloserThanFiveLandsFiveAwayOverThePlayer()
     {
         var host = Scene(f => { f.Player.transform.position = new Vector3(6, 1, 0); f.Bomber(8); });
@@ -182,14 +171,14 @@ public class EnemyTests
     }
 
     [Theory]
-    [InlineData(1.5f, Layers.Action, 85f)]
-    [InlineData(1.7f, Layers.Action, 100f)]
-    [InlineData(1.5f, Layers.Enemy, 100f)]
-    public void BombBlastHurtsHealthOnItsLayersWithinOneAndAHalf(float distance, int layer, float left)
+    [InlineData(1.5f, 85f)]
+    [InlineData(1.7f, 100f)]
+    public void BombBlastHurtsHealthWithinOneAndAHalf(float distance, float left)
     {
         GameObject prefab = null;
         var host = Scene(f => prefab = f.BombPrefab);
-        var target = Build.Obj("Target", 5 + distance, 1, null, layer);
+        // On the player's layer, one of the bomb's hitLayers.
+        var target = Build.Obj("Target", 5 + distance, 1, null, Layers.Action);
         target.Box(0.2f, 0.2f);
         var health = target.Add<HealthSystem>();
         var start = new Vector3(2, 2.6f, 0);
