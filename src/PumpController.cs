@@ -130,7 +130,7 @@ public class PumpController : MonoBehaviour
                 else
                 {
                     // If nothing is hit, set the end point to a default point
-                    wUnitController.Target = _firingPosition.position + (Vector3)_firingPosition.right * waterUnitRadius;
+                    wUnitController.Target = _firingPosition.position + _firingPosition.right * waterUnitRadius;
                     wUnitController.Hit = false;
                 }
             }

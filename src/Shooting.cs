@@ -37,7 +37,7 @@ public class Shooting : BaseState
         if (!CanSeePlayer() || Vector2.Distance(_sm.transform.position, _sm.Player.position) > _sm.sightDistance)
         {
 
-            stateMachine.ChangeState(((Enemy1SM)stateMachine).patrollingState);
+            stateMachine.ChangeState(_sm.patrollingState);
         }
     }
 

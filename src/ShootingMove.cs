@@ -50,7 +50,7 @@ public class ShootingMove : BaseState
         if (IsBackFacingVoid() || Vector2.Distance(_sm.transform.position, _sm.Player.position) > _sm.runDistance || IsBackFacingWall())
         {
 
-            stateMachine.ChangeState(((Enemy1NewSM)stateMachine).patrollingState);
+            stateMachine.ChangeState(_sm.patrollingState);
         }
     }
 

@@ -34,7 +34,7 @@ public class ShootingStand : BaseState
         if (!CanSeePlayer() || Vector2.Distance(_sm.transform.position, _sm.Player.position) > _sm.sightDistance)
         {
 
-            stateMachine.ChangeState(((Enemy1NewSM)stateMachine).patrollingState);
+            stateMachine.ChangeState(_sm.patrollingState);
             return;
         }
 
@@ -42,7 +42,7 @@ public class ShootingStand : BaseState
         if (Vector2.Distance(_sm.transform.position, _sm.Player.position) < _sm.runDistance && IsBackFacingVoid()== false && IsBackFacingWall() == false)
         {
 
-            stateMachine.ChangeState(((Enemy1NewSM)stateMachine).shootingMoveState);
+            stateMachine.ChangeState(_sm.shootingMoveState);
         }
     }
 
