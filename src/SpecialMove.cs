@@ -69,9 +69,8 @@ public class SpecialMove : BaseState
 
         //22.5
         GameObject bullet1 = Object.Instantiate(_sm.bulletPrefab, _sm.firePoints[1].position, Quaternion.identity);
-        // 0.39269908169872414 is pi/8 radians, which is 22.5 degrees. 1.1780972450961724 is 3pi/8
-        // radians, which is 67.5 degrees.
-        direction = new Vector2((float)System.Math.Cos(0.39269908169872414), (float)System.Math.Sin(0.39269908169872414));
+        // pi/8 radians is 22.5 degrees, and 3pi/8 radians is 67.5 degrees.
+        direction = new Vector2((float)System.Math.Cos(System.Math.PI / 8), (float)System.Math.Sin(System.Math.PI / 8));
         bullet1.GetComponent<Rigidbody2D>().velocity = direction * _sm.bulletSpeed;
 
         //45
@@ -81,7 +80,7 @@ public class SpecialMove : BaseState
 
         //67.5
         GameObject bullet3 = Object.Instantiate(_sm.bulletPrefab, _sm.firePoints[3].position, Quaternion.identity);
-        direction = new Vector2((float)System.Math.Cos(1.1780972450961724), (float)System.Math.Sin(1.1780972450961724));
+        direction = new Vector2((float)System.Math.Cos(3 * System.Math.PI / 8), (float)System.Math.Sin(3 * System.Math.PI / 8));
         bullet3.GetComponent<Rigidbody2D>().velocity = direction * _sm.bulletSpeed;
 
         //90
@@ -91,7 +90,7 @@ public class SpecialMove : BaseState
 
         //112.5
         GameObject bullet5 = Object.Instantiate(_sm.bulletPrefab, _sm.firePoints[5].position, Quaternion.identity);
-        direction = new Vector2((float)-System.Math.Cos(1.1780972450961724), (float)System.Math.Sin(1.1780972450961724));
+        direction = new Vector2((float)-System.Math.Cos(3 * System.Math.PI / 8), (float)System.Math.Sin(3 * System.Math.PI / 8));
         bullet5.GetComponent<Rigidbody2D>().velocity = direction * _sm.bulletSpeed;
 
         //135
@@ -101,7 +100,7 @@ public class SpecialMove : BaseState
 
         //157.5
         GameObject bullet7 = Object.Instantiate(_sm.bulletPrefab, _sm.firePoints[7].position, Quaternion.identity);
-        direction = new Vector2((float)-System.Math.Cos(0.39269908169872414), (float)System.Math.Sin(0.39269908169872414));
+        direction = new Vector2((float)-System.Math.Cos(System.Math.PI / 8), (float)System.Math.Sin(System.Math.PI / 8));
         bullet7.GetComponent<Rigidbody2D>().velocity = direction * _sm.bulletSpeed;
 
         //180
