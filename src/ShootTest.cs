@@ -57,12 +57,10 @@ public class ShootTest : MonoBehaviour
         ShootPressureDistance = pump.PressureLevel;
         EndPoint = ShootingPoint.position + new Vector3(ShootPressureDistance * playerInput.CurrentMovementInput.x, ShootPressureDistance * playerInput.CurrentMovementInput.y, 0);
 
-        var x = ShootPressureDistance  ;
-        var y = ShootPressureDistance  ;
         Debug.Log(playerInput.CurrentMovementInput.x);
         // Rounding snaps each axis to -1, 0 or 1, so the particles move in eight directions at
         // twice the reach.
-        MovementA = MovementB = new Vector3(Mathf.Round(playerInput.CurrentMovementInput.x)* x * 2, Mathf.Round(playerInput.CurrentMovementInput.y) * y * 2);
+        MovementA = MovementB = new Vector3(Mathf.Round(playerInput.CurrentMovementInput.x) * ShootPressureDistance * 2, Mathf.Round(playerInput.CurrentMovementInput.y) * ShootPressureDistance * 2);
 
         // The names must match exposed properties in the Visual Effect Graph asset.
         pumpVFX.SetVector3("MovementA", MovementA);

@@ -30,11 +30,11 @@ public class WaterHoseController : MonoBehaviour
 
             StartCoroutine(InitiateCooldown());
             float reloadAudioVolume = 0.1f;
-            float reloadAudioMinPitch = 1.3f;
-            float reloadAudioMaxPitch = 2f;
+            float reloadAudioPitch = 1.3f;
+            float reloadAudioPlayDelay = 2f;
 
             GameManager.instance.PlayerAudioSelector.AudioManagerChannel1.PlayOneEveryTime(GeneralAudioManager.AudioEffects.reloading,
-        0.0f, false, reloadAudioVolume, reloadAudioMinPitch, reloadAudioMaxPitch
+        0.0f, false, reloadAudioVolume, reloadAudioPitch, reloadAudioPlayDelay
              
         ) ;
         }

@@ -258,8 +258,8 @@ public class WaterPumpController : MonoBehaviour
             // Only ObstacleLayer is cast against, so enemies, NPCs, platforms and fires are hit
             // only if that mask includes them.
             RaycastHit2D result = Physics2D.Raycast(ShootingPoint.position, shootingVector, _shootingPressureDistance, ObstacleLayer);
-            Vector2 fanPower = ShootingPoint.position + (Vector3)shootingVector * _shootingPressureDistance;
-            Debug.DrawLine(ShootingPoint.position, fanPower);
+            Vector2 endPoint = ShootingPoint.position + (Vector3)shootingVector * _shootingPressureDistance;
+            Debug.DrawLine(ShootingPoint.position, endPoint);
 
             if (result)
             {
@@ -280,9 +280,9 @@ public class WaterPumpController : MonoBehaviour
                 }
                 else if (result.collider.gameObject.CompareTag(PlatformTag))
                 {
-                    CollapsingPathwayController paltform;
-                    BuildingManager.Instance.Platforms.TryGetValue(result.collider.gameObject.GetInstanceID(), out paltform);
-                    paltform.TakeDamage();
+                    CollapsingPathwayController platform;
+                    BuildingManager.Instance.Platforms.TryGetValue(result.collider.gameObject.GetInstanceID(), out platform);
+                    platform.TakeDamage();
                 }
                 else if(CollisionUtils.CheckLayer(FireLayer, result.collider.gameObject.layer))
                 {
