@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: BossSM, Boss1SM with its shield, animator and the exit it guards (jobs 13 and 14).</summary>
+/// <summary>BossSM, and Boss1SM with its shield, animator and the exit it guards.</summary>
 public class BossTests
 {
     private static float Health => GameManager.instance.PlayerHealthSystem.currentHealth;

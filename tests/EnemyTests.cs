@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: the soldiers, the bomb thrower and the kamikaze (jobs 9 to 12).</summary>
+/// <summary>The soldiers, the bomb thrower and the kamikaze.</summary>
 public class EnemyTests
 {
     private static float Health => GameManager.instance.PlayerHealthSystem.currentHealth;

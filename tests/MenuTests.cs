@@ -6,7 +6,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 17 to 21: pause and settings, success and saving, level progress, failure buttons, main menu, sound.</summary>
+/// <summary>Pause and settings, success and saving, level progress, failure buttons, main menu, sound.</summary>
 public class MenuTests
 {
     private static string Menu => (string)UIManager.instance.Get("_currentMenu");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: the player's walk, jump, recoil, animator and paused input, in Level1 (the player starts at x = 0).</summary>
+/// <summary>The player's walk, jump, recoil, animator and paused input, in Level1 (the player starts at x = 0).</summary>
 public class PlayerTests
 {
     private static PlayerStateMachine Player => GameManager.instance.PlayerController;

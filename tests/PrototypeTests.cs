@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 22 to 27: the UITest scene, the Prototype scene's old parts, the runtime sets, EndGame and the save.</summary>
+/// <summary>The UITest scene, the Prototype scene's old parts, the runtime sets, EndGame and the save.</summary>
 public class PrototypeTests
 {
     private static float Value(Object bar, string field = "_slider") => ((Slider)bar.Get(field)).value;

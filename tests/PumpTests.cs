@@ -3,7 +3,7 @@ using Cinemachine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: the pump's aim and spray, hoses, fires and the building, health, hostages, platforms and the camera.</summary>
+/// <summary>The pump's aim and spray, hoses, fires and the building, health, hostages, platforms and the camera.</summary>
 public class PumpTests
 {
     private static PlayerStateMachine Player => GameManager.instance.PlayerController;

@@ -23,7 +23,7 @@ public static class TestScene
         };
     }
 
-    /// <summary>Opens the named scene; with build, the frame of design.md plus what build adds stands in for it.</summary>
+    /// <summary>Opens the named scene; with build, a scene frame (Frame.Create) plus what build adds stands in for it.</summary>
     public static Host Open(string scene, Action<Frame> build = null, bool keepSave = false)
     {
         Application.printLogs = false;
